@@ -276,8 +276,8 @@ namespace ExcelCoreInternals
         {
             int res = 0;
             int i = 1;
-            // Element j goes to bit j. After 32 elements i shifts back round to bit 0, because C#
-            // masks the shift count to 5 bits.
+            // Element j goes to bit j. After 32 elements i has shifted out to 0, so any further
+            // elements are dropped.
             for (int j = 0; j < val.Length; j++)
             {
                 if (val[j])

@@ -45,7 +45,7 @@ namespace ExcelCoreInternals
         }
 
         internal SheetObjectEntry(int objectId, int rowIndex, int columnIndex, aiq fromAddress, aiq toAddress, bf leftCells, bf rightCells, bool isVisible) 
-            : this(objectId, rowIndex, columnIndex, fromAddress, toAddress, null, null, isVisible)
+            : this(objectId, rowIndex, columnIndex, fromAddress, toAddress, (cf)null, (cf)null, isVisible)
         {
 			// A negative index means no cell, so the slot is left null.
 			if (leftCells != null && rowIndex >= 0) LeftCell = leftCells[rowIndex];

@@ -163,12 +163,11 @@ namespace ExternalItemImporter.classes
 
                     try
                     {
-                        // The visibility flag is read from the same "Organizer" column as the
-                        // organizer text, so it only becomes set when that text parses as a
-                        // boolean.
-                        if (CommonHelper.GetBool(record["Organizer"]).HasValue)
+                        // The visibility flag is read from its own "EduCationCard" column, and
+                        // only becomes set when that value reads as a boolean.
+                        if (CommonHelper.GetBool(record["EduCationCard"]).HasValue)
                         {
-                            IsVisibleInEducationCard = CommonHelper.GetBool(record["Organizer"]).Value;
+                            IsVisibleInEducationCard = CommonHelper.GetBool(record["EduCationCard"]).Value;
                         }
                     }
                     catch (Exception)

@@ -32,7 +32,8 @@ namespace ExternalItemImporter.classes
 
             // OpenMappedExeConfiguration reads the given file instead of this executable's own
             // app.config.
-            _configuration = ConfigurationManager.OpenMappedExeConfiguration(fileMap, ConfigurationUserLevel.None);
+            if (args.Configuration != null)
+                _configuration = ConfigurationManager.OpenMappedExeConfiguration(fileMap, ConfigurationUserLevel.None);
 
             if (_configuration != null)
             {

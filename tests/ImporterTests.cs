@@ -63,7 +63,7 @@ namespace Tests
             Assert.Equal(0, run.Run("-c=" + config, "-i=" + csv));
 
             DataTable items = run.Table("Item");
-            Assert.Equal(new[] { "FS-01", "FA-02" }, items.AsEnumerable().Select(r => r["tag"]));
+            Assert.Equal(new[] { "FS-01", "FA-02" }, Tags(run));
             DataRow item = items.Rows[0];
             Assert.Equal(new object[] { 1, "Fire safety", "Fire!", "Exits", new DateTime(2027, 3, 1), new DateTime(2027, 3, 31) },
                 new[] { item["itemType"], item["title"], item["titleForLearners"], item["description"], item["startDate"], item["endDate"] });
@@ -109,7 +109,7 @@ namespace Tests
                 "FS-01;1;Fire safety;2027-03-01;2027-03-31;nobody;;;",
                 "FA-02;1;First aid;2027-04-01;2027-04-02;anna;;;"));
 
-            Assert.Equal(new object[] { "FA-02" }, run.Table("Item").AsEnumerable().Select(r => r["tag"]));
+            Assert.Equal(new[] { "FA-02" }, Tags(run));
             Assert.Single(run.Table("Assignment").Rows);
             Assert.Contains("The user 'nobody' with the row index '0' couldn't be found", run.Messages);
         }
@@ -151,7 +151,7 @@ namespace Tests
                 "FA-02;1;First aid;2027-04-01;2027-04-02;;;;Nowhere",
                 "EX-03;1;Exam;2027-05-01;2027-05-02;;;;"));
 
-            Assert.Equal(new object[] { "FS-01" }, run.Table("Item").AsEnumerable().Select(r => r["tag"]));
+            Assert.Equal(new[] { "FS-01" }, Tags(run));
             Assert.Contains("Mandatory category is missing fo item 'First aid'", run.Messages);
         }
 
@@ -177,7 +177,7 @@ namespace Tests
                 "FS-01;1;Fire safety;not a date;2027-03-31;;;;",
                 "FA-02;1;First aid;2027-04-01;2027-04-02;;;;"));
 
-            Assert.Equal(new object[] { "FA-02" }, run.Table("Item").AsEnumerable().Select(r => r["tag"]));
+            Assert.Equal(new[] { "FA-02" }, Tags(run));
             Assert.Contains("The column information 'StartDate' couldn't be handled correctly for row '0'", run.Messages);
         }
 
@@ -190,6 +190,11 @@ namespace Tests
                 new[] { arguments["a"], arguments["b"], arguments["c"], arguments["d"], arguments["e"], arguments["f"] });
             Assert.Null(arguments["b", true]);
             Assert.Equal("one", arguments["a", true]);
+        }
+
+        private static string[] Tags(ImportRun run)
+        {
+            return run.Table("Item").AsEnumerable().Select(r => (string)r["tag"]).ToArray();
         }
 
         private static string[] Assignments(ImportRun run)

@@ -184,9 +184,9 @@ namespace Tests
         [Fact]
         public void ArgumentsReadEachFormAndKeepTheFirstValue()
         {
-            Arguments arguments = new Arguments(new[] { "-a", "one", "--b", "/c:\"x:y\"", "/d=two", "-a", "three", "'loose'", "-e" });
+            Arguments arguments = new Arguments(new[] { "-a", "one", "--b", "/c:\"x:y\"", "/d=two", "-a", "three", "'loose'", "-f", "C:\\in.csv", "-e" });
 
-            Assert.Equal(new[] { "one", "true", "x:y", "two", "true", null },
+            Assert.Equal(new[] { "one", "true", "x:y", "two", "true", "C:\\in.csv" },
                 new[] { arguments["a"], arguments["b"], arguments["c"], arguments["d"], arguments["e"], arguments["f"] });
             Assert.Null(arguments["b", true]);
             Assert.Equal("one", arguments["a", true]);

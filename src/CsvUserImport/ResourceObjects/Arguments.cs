@@ -33,8 +33,9 @@ namespace CsvUserImport.ResourceObjects
             foreach (string Txt in Args)
             {
                 // Look for new parameters (-,/ or --) and a
-                // possible enclosed value (=,:)
-                Parts = Spliter.Split(Txt, 3);
+                // possible enclosed value (=,:); an argument without
+                // a leading -,/ or -- is a value and is not split
+                Parts = Regex.IsMatch(Txt, @"^(-{1,2}|/)") ? Spliter.Split(Txt, 3) : new string[] { Txt };
                 switch (Parts.Length)
                 {
                     // Found a value (for the last parameter 

@@ -377,6 +377,10 @@ namespace ExternalItemImporter.classes
                     {
                         log.ErrorFormat("The row '{0}' couldn't be added to the processing data structure. Please check given error: {1}", 
                             row, FrameworkLogic.GetErrorMessage(ex));
+                        if (result == FrameworkLogic.ResultCode.Success)
+                        {
+                            result = FrameworkLogic.ResultCode.Warning;
+                        }
                     }
 
                     #endregion
@@ -513,9 +517,10 @@ namespace ExternalItemImporter.classes
                             if (!AssignUserToItem(item.ItemId, fallbackUser, new List<int>() { userId },ref returnCode, item.UserAssignments[userId].StartDate, item.UserAssignments[userId].EndDate))
                             {
                                 log.WarnFormat("Assigning users to the external item '{0}' failed due of an internal error, users couldn't be assigned", item.ItemId);
-                                // This sets Warning even when an earlier step had set Terminated,
-                                // so the final code can drop back from Terminated to Warning.
-                                returnCode = FrameworkLogic.ResultCode.Warning;
+                                if (returnCode == FrameworkLogic.ResultCode.Success)
+                                {
+                                    returnCode = FrameworkLogic.ResultCode.Warning;
+                                }
                             }
                         }                           
                     }

@@ -35,7 +35,7 @@ namespace CsvUserImport.ResourceObjects
                 // Look for new parameters (-,/ or --) and a
                 // possible enclosed value (=,:); an argument without
                 // a leading -,/ or -- is a value and is not split
-                Parts = Regex.IsMatch(Txt, @"^(-{1,2}|/)") ? Spliter.Split(Txt, 3) : new string[] { Txt };
+                Parts = Txt.StartsWith('-') || Txt.StartsWith('/') ? Spliter.Split(Txt, 3) : new string[] { Txt };
                 switch (Parts.Length)
                 {
                     // Found a value (for the last parameter 

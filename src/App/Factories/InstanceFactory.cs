@@ -7,8 +7,7 @@ namespace App.Factories
         /// </summary>
         private static ayx CreateInstance()
         {
-            ayx d = new ayx();
-            return d;
+            return new ayx();
         }
     }
 }

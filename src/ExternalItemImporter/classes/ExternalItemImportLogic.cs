@@ -420,17 +420,17 @@ namespace ExternalItemImporter.classes
                                
                 int rowIndex = 0;
                 var mandator = BOMandator.GetMandator(mandatorId);
-                foreach (DataRow review in externalItemRecords.Rows)
+                foreach (DataRow record in externalItemRecords.Rows)
                 {
-                    ExternalItem reviewModel = new ExternalItem(mandatorId, review, _config.Mode);
+                    ExternalItem externalItem = new ExternalItem(mandatorId, record, _config.Mode);
 
                     // When the mandator makes the category mandatory, rows whose category title
                     // did not resolve are dropped before any item is created or looked up.
                     if(mandator.VeldabexSettings.AdminTool.Validations.ItemProperties.MandatoryProperties.IsExternalItemCategoryMandatory())
                     {
-                        if(!reviewModel.ExternalItemCategoryId.HasValue)
+                        if(!externalItem.ExternalItemCategoryId.HasValue)
                         {
-                            log.WarnFormat("Mandatory category is missing fo item '{0}'. Item will be ignored for the further process.",review["Title"].ToString());
+                            log.WarnFormat("Mandatory category is missing fo item '{0}'. Item will be ignored for the further process.",record["Title"].ToString());
                             continue;
                         }
                     }
@@ -440,18 +440,18 @@ namespace ExternalItemImporter.classes
                     
                         // Items are cached under "tag|@|itemType", so later rows with the same tag
                         // and type reuse the id without a second lookup or a second create.
-                        if (_externalItems != null && _externalItems.ContainsKey(string.Format("{0}|@|{1}", reviewModel.Tag, reviewModel.ItemType)))
+                        if (_externalItems != null && _externalItems.ContainsKey(string.Format("{0}|@|{1}", externalItem.Tag, externalItem.ItemType)))
                         {
-                            itemId = _externalItems[string.Format("{0}|@|{1}", reviewModel.Tag, reviewModel.ItemType)].ItemId;
+                            itemId = _externalItems[string.Format("{0}|@|{1}", externalItem.Tag, externalItem.ItemType)].ItemId;
                         }
                         else
                         {
-                            itemId = CreateOrGetExternalItem(reviewModel, fallbackUser, ref returnCode);
+                            itemId = CreateOrGetExternalItem(externalItem, fallbackUser, ref returnCode);
                             if (itemId.HasValue && itemId.Value != Guid.Empty)
                             {
                                 // Only a non-empty id is cached, so a failed create is attempted
                                 // again on the next row with the same key.
-                                _externalItems[string.Format("{0}|@|{1}", reviewModel.Tag, reviewModel.ItemType)] = new AssignmentCollector((Guid)itemId);
+                                _externalItems[string.Format("{0}|@|{1}", externalItem.Tag, externalItem.ItemType)] = new AssignmentCollector((Guid)itemId);
                             }
                         }
                    
@@ -468,13 +468,13 @@ namespace ExternalItemImporter.classes
                         // missing per-user dates.
                         externalItemModel.InitPageData(fallbackUser);
 
-                        if (review["UserName"] != DBNull.Value && !string.IsNullOrEmpty(review["UserName"].ToString()))
+                        if (record["UserName"] != DBNull.Value && !string.IsNullOrEmpty(record["UserName"].ToString()))
                         {
-                            if (_userMapping.ContainsKey(review["UserName"].ToString()))
+                            if (_userMapping.ContainsKey(record["UserName"].ToString()))
                             {
                                 // use given start- and end-dates or default item start- and end-dates
-                                DateTime? startTime = CommonHelper.GetDate(review["UserStartDate"]);
-                                DateTime? endTime = CommonHelper.GetDate(review["UserEndDate"]);
+                                DateTime? startTime = CommonHelper.GetDate(record["UserStartDate"]);
+                                DateTime? endTime = CommonHelper.GetDate(record["UserEndDate"]);
 
                                     if (!startTime.HasValue)
                                     {
@@ -488,12 +488,12 @@ namespace ExternalItemImporter.classes
                                 
                                 // The key was filled on this row or an earlier one, because
                                 // reaching here requires a non-empty itemId.
-                                _externalItems[string.Format("{0}|@|{1}", reviewModel.Tag, reviewModel.ItemType)].AddUser(_userMapping[review["UserName"].ToString()], startTime, endTime);
+                                _externalItems[string.Format("{0}|@|{1}", externalItem.Tag, externalItem.ItemType)].AddUser(_userMapping[record["UserName"].ToString()], startTime, endTime);
                             }
                             else
                             {
                                 log.WarnFormat("The given user '{0}' at row index {1} couldn't be found for retrieving the userId. User will be ignored for the further process.",
-                                    review["UserName"].ToString(), rowIndex);
+                                    record["UserName"].ToString(), rowIndex);
                             }
                         }
                     }

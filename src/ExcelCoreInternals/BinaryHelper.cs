@@ -125,7 +125,6 @@ namespace ExcelCoreInternals
         /// <returns></returns>
         internal static int ClampAdd(int value, int x, int maxValue, int minValue)
         {
-            // The name is misleading here: value and x are swapped compared with the summary.
             // Example: value 5, x 8, max 10 gives 10.
             if (x + value > maxValue) value = maxValue;
             else if (x + value < minValue) value = minValue;
